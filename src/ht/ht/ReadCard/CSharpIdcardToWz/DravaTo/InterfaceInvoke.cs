@@ -38,7 +38,7 @@ namespace DravaTo
                             PhotoBmpBytes = File.ReadAllBytes(PhotoFilePath);
                             File.Delete(PhotoFilePath);
                         }
-                        using (FileStream fs = new FileStream(System.Environment.CurrentDirectory + "\\wz.txt", FileMode.OpenOrCreate))
+                        using (FileStream fs = new FileStream(Path.Combine(System.Environment.CurrentDirectory, "wz.txt"), FileMode.OpenOrCreate))
                         {
                             fs.Read(data, 0, data.Length);
                             fs.Close();
