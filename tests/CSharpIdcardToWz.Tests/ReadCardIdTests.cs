@@ -30,7 +30,7 @@ namespace CSharpIdcardToWz.Tests
         [Fact]
         public void ReadsEveryFieldAndTakesThePhoto()
         {
-            LayCard("男", true);
+            LayCard("1", true);
             Assert.Equal("Success", Read("1001", out Hashtable ht));
             Assert.Equal("李四", ht["Name"]);
             Assert.Equal((short)1, ht["Sex"]);
@@ -44,7 +44,7 @@ namespace CSharpIdcardToWz.Tests
         [Fact]
         public void FemaleGivesSexZeroAndNoPhotoGivesNull()
         {
-            LayCard("女", false);
+            LayCard("2", false);
             Read("1", out Hashtable ht);
             Assert.Equal((short)0, ht["Sex"]);
             Assert.Null(ht["Photo"]);
@@ -53,7 +53,7 @@ namespace CSharpIdcardToWz.Tests
         [Fact]
         public void EachFailureThrowsItsOwnMessage()
         {
-            LayCard("男", false);
+            LayCard("1", false);
             Assert.Equal("初始化卡失败，检查设备连接是否正常", Failure("17"));
             File.Delete("card/wz.txt");
             Assert.Equal("身份证阅读器读取基本信息失败！", Failure("1001"));

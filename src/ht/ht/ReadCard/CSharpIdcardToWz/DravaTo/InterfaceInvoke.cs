@@ -64,7 +64,7 @@ namespace DravaTo
                         string Expire = strData.Substring(94, 8).Trim();
                         //有效期结束日期
                         string Expire2 = strData.Substring(102, 8).Trim();
-                        short sex = (short)((Sex1 == "男") ? 1 : 0);
+                        short sex = (short)((Sex1 == "1") ? 1 : 0);
                         //添加到返回Hashtable
                         exMsgHt.Add("Name", Name);
                         exMsgHt.Add("Sex", sex);
