@@ -32,7 +32,7 @@ namespace DravaTo
                     {
                         //解码方法
                         //获取图片
-                        String PhotoFilePath = AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "ZP.bmp"; ;
+                        String PhotoFilePath = AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "ZP.bmp";
                         if (File.Exists(PhotoFilePath))
                         {
                             PhotoBmpBytes = File.ReadAllBytes(PhotoFilePath);
